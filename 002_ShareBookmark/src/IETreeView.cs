@@ -1,0 +1,40 @@
+using System;
+using System.Windows.Forms;
+using BiConnection;
+using System.Xml;
+
+namespace ShareBookmark
+{
+	public class IETreeView : TTreeView
+	{
+		private string GetFavoritesPath()
+		{
+			return Environment.GetFolderPath(Environment.SpecialFolder.Favorites);
+		}
+
+		/// <summary>
+		/// Loads one "Favorites" folder root between BeginUpdate and EndUpdate so the tree repaints
+		/// once, then selects that root.
+		/// </summary>
+		public void LoadFavorites()
+		{
+			BeginUpdate();
+			Nodes.Clear();
+			IETreeNode node = new IETreeNode(TNodeType.folder, "Favorites", _doc);
+			Nodes.Add(node);
+			node.Load();
+			node.Expand();
+			EndUpdate();
+			SelectedNode = null;
+			if (Nodes.Count > 0)
+			{
+				SelectedNode = Nodes[0];
+			}
+		}
+
+		public void SaveFavorites()
+		{
+			((XmlDocument)_doc).Save(@"C:\Favorites.txt");
+		}
+	}
+}
