@@ -46,6 +46,7 @@ namespace BiConnection
 	{
 		unk		=0,
 		alive	=1,
-		broken	=2
+		broken	=2,
+		WAIT_FOR_REPLY	=3	// a request waits for the server's reply
 	}
 }

@@ -330,7 +330,7 @@ namespace ShareBookmark
 		{
 			if(!CanNew()) return;
 
-			TTreeNode node = treeView.AddNew(TNodeType.folder, "NewFolder");
+			TTreeNode node = treeView.AddNew(TNodeType.Folder, "NewFolder");
 
 			treeView.SelectedNode = node;
 			
@@ -341,7 +341,7 @@ namespace ShareBookmark
 		{
 			if(!CanNew()) return;
 
-			TTreeNode node = treeView.AddNew(TNodeType.document, "NewBookmark");
+			TTreeNode node = treeView.AddNew(TNodeType.Document, "NewBookmark");
 			treeView.SelectedNode = node;
 			textBoxName.Focus();
 		}

@@ -344,7 +344,7 @@ namespace ShareBookmark
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.listViewProjects = new BiConnection.TListView();
+            this.listViewProjects = new ShareBookmark.TListView();
             this.contextMenuProjects = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.activateToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.renameToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();

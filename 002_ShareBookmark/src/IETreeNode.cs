@@ -40,6 +40,9 @@ namespace ShareBookmark
         private string GetFavoritesPath()
         {
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Favorites);
+            // Where the system names no Favorites folder, the one in the user's profile is used.
+            if (path.Length == 0)
+                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Favorites");
             return path;
         }
         /// <summary>
@@ -47,9 +50,15 @@ namespace ShareBookmark
         ///</summary>
         public string IniReadValue(string section, string key, string path)
         {
-            // Values longer than 254 characters are cut off by the fixed buffer.
-            StringBuilder temp = new StringBuilder(255);
-            GetPrivateProfileString(section, key, "", temp, 255, path);
+            // The buffer grows until the value fits: a full buffer means it was cut.
+            int size = 255;
+            StringBuilder temp;
+            do
+            {
+                size *= 2;
+                temp = new StringBuilder(size);
+            }
+            while (GetPrivateProfileString(section, key, "", temp, size, path) == size - 1);
             return temp.ToString();
         }
 
@@ -61,9 +70,9 @@ namespace ShareBookmark
             Uri uri = new Uri(url);
 
             FileInfo fileInfo = new FileInfo(url);
-            // Attributes is compared for equality, so a folder with extra attributes such as
-            // ReadOnly or Hidden does not count as a directory and gets a URL lookup instead.
-            bool isDir = uri.IsFile && fileInfo.Attributes == FileAttributes.Directory;
+            // A folder counts as a directory whatever other attributes, such as ReadOnly or
+            // Hidden, it has.
+            bool isDir = uri.IsFile && (fileInfo.Attributes & FileAttributes.Directory) != 0;
 
             string type = isDir ? TNodeType.Folder.ToString() : uri.Scheme.ToUpper();         
             FileAttributes attr = fileInfo.Attributes;

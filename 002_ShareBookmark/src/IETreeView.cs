@@ -20,7 +20,7 @@ namespace ShareBookmark
 		{
 			BeginUpdate();
 			Nodes.Clear();
-			IETreeNode node = new IETreeNode(TNodeType.folder, "Favorites", _doc);
+			IETreeNode node = new IETreeNode(TNodeType.Folder, "Favorites", _doc);
 			Nodes.Add(node);
 			node.Load();
 			node.Expand();

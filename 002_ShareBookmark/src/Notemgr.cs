@@ -8,7 +8,6 @@ using BiConnection;
 
 namespace ShareBookmark
 {
-    public delegate void OnEventFromManager(object sender, MangerEventArgs e);
 
 	public class Manager 
 	{
@@ -424,7 +423,7 @@ namespace ShareBookmark
         }
         public void DeleteProject(XXmlNode v)
         {
-            bool active = (v.NodeID == _solution.ActiveProject.NodeID);
+            bool active = (_solution.ActiveProject != null && v.NodeID == _solution.ActiveProject.NodeID);
             _solution.DeleteProject(v);
             _deleted.Add(v.NodeID);
             if (active)
@@ -444,7 +443,7 @@ namespace ShareBookmark
         }
         public void AppendProject(XXmlNode nodeFrom, XXmlNode nodeTo)
         {
-            bool active = (nodeTo.NodeID == _solution.ActiveProject.NodeID);
+            bool active = (_solution.ActiveProject != null && nodeTo.NodeID == _solution.ActiveProject.NodeID);
             _solution.AppendProject(nodeFrom, nodeTo);
             if (active)
             {
@@ -560,7 +559,7 @@ namespace ShareBookmark
                     storage.Login();
                     ShowServerReply(storage);
                 }
-                Utils.bAlive = ConnectionStatus.ALIVE;
+                Utils.bAlive = ConnectionStatus.alive;
                 return true;
             }
             catch (BiConnection.BiException ex)
@@ -641,7 +640,7 @@ namespace ShareBookmark
                         Utils.FtpHadConnected = true;
                     }
                 }
-                Utils.bAlive = ConnectionStatus.ALIVE;
+                Utils.bAlive = ConnectionStatus.alive;
                 WriteStatus("Sync done");
                 return true;
             }
@@ -691,7 +690,7 @@ namespace ShareBookmark
     }
 
 	// Responses for network operations
-	public class RStorage : IDisposable
+	public class RStorage : IStorage, IDisposable
 	{
         private string _localdir;
         private LoginInfo _info;

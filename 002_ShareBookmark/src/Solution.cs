@@ -35,7 +35,7 @@ namespace ShareBookmark
 			}
 		}
 
-		TXmlDoc _projects = new TXmlDoc(TNodeType.solution.ToString(), "Solution");
+		TXmlDoc _projects = new TXmlDoc(TNodeType.Solution.ToString(), "Solution");
 
 		public TXmlDoc Doc 
 		{
@@ -89,7 +89,7 @@ namespace ShareBookmark
 
 		public void New()
 		{
-			_projects = new TXmlDoc(TNodeType.solution.ToString(), "Solution");
+			_projects = new TXmlDoc(TNodeType.Solution.ToString(), "Solution");
 			_ActiveProject = null;
 			_bModified = false;
 			_sSolutionPathName = "";
@@ -189,7 +189,7 @@ namespace ShareBookmark
 			if(solution == null) return null;
 
             // Create node
-			string type = TNodeType.project.ToString();
+			string type = TNodeType.Project.ToString();
 			XXmlNode node = solution.Add(type, sName);
 			
             //NodeID add extension .txt
@@ -271,7 +271,7 @@ namespace ShareBookmark
 			XXmlNode node = AddProject(sName);
 
 			// Empty Document
-			TXmlDoc doc = new TXmlDoc(TNodeType.folder.ToString(), "Root");
+			TXmlDoc doc = new TXmlDoc(TNodeType.Folder.ToString(), "Root");
 			doc.Save(Utils.FileInfo(node).FullName);
 
 			Save();

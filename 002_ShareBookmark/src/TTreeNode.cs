@@ -215,11 +215,11 @@ namespace ShareBookmark
 				return;
 
 			string strings = (string)Clipboard.GetData( _CLIPBOARD_FORMAT );
-			this.AddNode( strings );
+			TTreeNode node = this.AddNode( strings );
 
-			// FixGUID runs on this folder, so it and all of its children receive new IDs, not just
-			// the pasted node.
-			FixGUID();	//	ペーストしたのでGUIDを再割り当てする。
+			// Only the pasted node and its children receive new IDs.
+			if( node != null )
+				node.FixGUID();	//	ペーストしたのでGUIDを再割り当てする。
 		}
 
 		//	子供を前に持っていく
@@ -300,8 +300,7 @@ namespace ShareBookmark
 			{
 				TXmlDoc owner = _xmlNode.OwnerDoc;
 
-				// ASCII encoding turns any non-ASCII character into '?'.
-				byte[] bytes = Encoding.ASCII.GetBytes( fromString );
+				byte[] bytes = Encoding.UTF8.GetBytes( fromString );
 				MemoryStream ms = new MemoryStream( bytes );
 
 				TXmlDoc xdoc = new TXmlDoc();
@@ -335,7 +334,7 @@ namespace ShareBookmark
 			{
 				TXmlDoc owner = _xmlNode.OwnerDoc;
 
-				byte[] bytes = Encoding.ASCII.GetBytes( fromString );
+				byte[] bytes = Encoding.UTF8.GetBytes( fromString );
 				MemoryStream ms = new MemoryStream( bytes );
 
 				TXmlDoc xdoc = new TXmlDoc();

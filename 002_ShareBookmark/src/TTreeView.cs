@@ -397,7 +397,7 @@ namespace ShareBookmark
 			{
 				info = new System.IO.FileInfo(s);
 				uri = new Uri(s);
-				node = new TTreeNode(TNodeType.document, info.Name, _doc);
+				node = new TTreeNode(TNodeType.Document, info.Name, _doc);
 				node.NodeURL = uri.ToString();
 
 				DropNode(node, pos, refNode);
