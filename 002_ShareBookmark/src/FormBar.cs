@@ -100,6 +100,8 @@ namespace ShareBookmark
 				Reg	reg = new Reg();
 				// The saved bounds may be empty or off-screen; AdjustFormPosition below corrects
 				// them.
+				// Placed here and by AdjustFormPosition; Mono would centre it again after OnLoad.
+				this.StartPosition = FormStartPosition.Manual;
 				this.Bounds = reg.ToolbarBounds;
 				this.TopMost = reg.AlwaysOnTop;
 

@@ -72,8 +72,10 @@ namespace ShareBookmark
                     Close();
                 }
 
-                Reg reg = new Reg();
+                // Utils.Load opens and closes the same registry key, which under Mono leaves a key
+                // opened before it empty, so the settings are read after it.
                 Utils.Load();
+                Reg reg = new Reg();
 
                 // Registry settings and Utils are loaded before the saved bounds and login state
                 // are applied.
@@ -81,6 +83,8 @@ namespace ShareBookmark
                 bool bConnected = Utils.CheckLoginInfo();
 
                 Rectangle rectForm = reg.FormBounds;
+                // Placed here and by AdjustFormPosition; Mono would centre it again after OnLoad.
+                StartPosition = FormStartPosition.Manual;
                 Bounds = rectForm;
 
                 // Without valid login info the window is centred, so the settings dialog opened

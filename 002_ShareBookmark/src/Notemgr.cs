@@ -463,7 +463,11 @@ namespace ShareBookmark
                 if (uri.Scheme != Uri.UriSchemeHttp &&
                     uri.Scheme != Uri.UriSchemeHttps &&
                     uri.Scheme != Uri.UriSchemeFtp) return;
-                System.Diagnostics.Process.Start(uri.AbsoluteUri);
+                // Mono 6.8 on Linux hands a URL to no program by itself; xdg-open opens it there.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + uri.AbsoluteUri + "\"");
+                else
+                    System.Diagnostics.Process.Start(uri.AbsoluteUri);
             }
             catch (Exception ex)
             {

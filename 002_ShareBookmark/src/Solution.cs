@@ -146,8 +146,10 @@ namespace ShareBookmark
 		{
 			try 
 			{
+				// The path is recorded once the file is written, so a folder made later still
+				// counts as a change of path and loads the solution.
+				_projects.Save(SolutionPath.FullName);
 				_sSolutionPathName = SolutionPath.FullName;
-				_projects.Save(_sSolutionPathName);
 				// The property is used, not the field; clearing it does not touch write times.
 				bModified = false;
 			} 

@@ -35,6 +35,8 @@ namespace SyncServer
 		public void Start(int port)
 		{
 			_listener = new TcpListener(IPAddress.Loopback, port);
+			// A restarted server takes the port at once.
+			_listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			_listener.Start();
 			new Thread(Accept) { IsBackground = true }.Start();
 		}
