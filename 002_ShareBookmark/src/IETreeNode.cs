@@ -128,8 +128,9 @@ namespace ShareBookmark
                 node.Load(di);
             }
 
-            // Only .URL shortcuts are imported; other files in Favorites are ignored.
-            FileInfo[] fileInfos = dirInfo.GetFiles("*.URL");
+            // Only .URL shortcuts are imported; other files in Favorites are ignored. The pattern
+            // is in the case Windows gives them, as Linux tells the cases apart.
+            FileInfo[] fileInfos = dirInfo.GetFiles("*.url");
             if (fileInfos == null) 
                 return;
 

@@ -366,7 +366,9 @@ namespace ShareBookmark
 			SelectedNode = node;
 			if (node != null)
 			{
-				DoDragDrop(node.Clone(), DragDropEffects.All);
+				// The node itself is dragged: Mono finds a copy's index in no collection, so a move
+				// of a copy fails.
+				DoDragDrop(node, DragDropEffects.All);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace ShareBookmark.Tests
 	/// <summary>
 	/// The main window: start, settings, menu, progress window, tray and window places.
 	/// </summary>
-	public class AppTests
+	public class AppTests : UiTest
 	{
 		[Fact]
 		public void StartWithoutLoginOpensSettingsAndAsksForConnection()
@@ -120,6 +120,7 @@ namespace ShareBookmark.Tests
 			manager.OpenProject(work);
 			Assert.Equal(work.NodeID, manager.ActiveProject.NodeID);
 			manager.Doc.TopNode.Add("HTTP", "News").SetAttribute("url", "http://news.example/");
+			manager.SetModified();
 			manager.SaveModifiedAll();
 
 			form.Close();

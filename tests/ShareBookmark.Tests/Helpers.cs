@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
@@ -12,6 +13,19 @@ using Xunit;
 
 namespace ShareBookmark.Tests
 {
+	/// <summary>
+	/// Closes the main windows that a test leaves open, so that none waits on a question.
+	/// </summary>
+	public class UiTest : IDisposable
+	{
+		public void Dispose()
+		{
+			foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
+				if (form is FormMain && !form.IsDisposed)
+					H.Exit((FormMain)form);
+		}
+	}
+
 	/// <summary>
 	/// Shared steps: a fresh registry and data folder, a login, the stand-in server, and access to
 	/// the forms' private parts.
@@ -135,11 +149,12 @@ namespace ShareBookmark.Tests
 		}
 
 		/// <summary>
-		/// Menu → Exit.
+		/// Menu → Exit, saving what is unsaved.
 		/// </summary>
 		public static void Exit(FormMain form)
 		{
-			Call(form, "exitToolStripMenuItem_Click", null, EventArgs.Empty);
+			using (Answer(DialogResult.Yes))
+				Call(form, "exitToolStripMenuItem_Click", null, EventArgs.Empty);
 			form.Dispose();
 		}
 
@@ -155,19 +170,34 @@ namespace ShareBookmark.Tests
 		}
 
 		/// <summary>
-		/// Answers the next message box with result.
+		/// Answers every message box with result until the timer is disposed.
 		/// </summary>
-		public static void Answer(DialogResult result)
+		public static Timer Answer(DialogResult result)
 		{
-			Later(delegate
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
 			{
 				foreach (Form f in Application.OpenForms)
 					if (f.GetType().Name == "MessageBoxForm")
 					{
 						f.DialogResult = result;
-						return;
+						break;
 					}
-			});
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary>
+		/// Drops data on a tree or list as a mouse drag ends at point of control.
+		/// </summary>
+		public static void Drop(Control control, object data, System.Drawing.Point point)
+		{
+			System.Drawing.Point screen = control.PointToScreen(point);
+			Cursor.Position = screen;
+			Application.DoEvents();
+			Call(control, "OnDragDrop", new DragEventArgs(new DataObject(data), 0, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.Move));
 		}
 
 		public static void Pump(int milliseconds)

@@ -11,7 +11,7 @@ namespace ShareBookmark.Tests
 	/// Register, Connect, Sync and auto sync through Manager against the stand-in server, and
 	/// connections.
 	/// </summary>
-	public class SyncTests
+	public class SyncTests : UiTest
 	{
 		[Fact]
 		public void RegisterOnceThenTheServerRefuses()
