@@ -105,7 +105,11 @@ namespace ShareBookmark.Tests
 			manager.WriteStatus("Sync done");
 			Assert.Equal("Sync done", H.Get<Label>(progress, "label").Text);
 			Assert.True(progress.Visible);
-			H.Pump(6500);
+			// Its timer ticks once a second.
+			for (int i = 0; i < 4; i++)
+				H.Call(progress, "timer_tick", null, EventArgs.Empty);
+			Assert.True(progress.Visible);
+			H.Call(progress, "timer_tick", null, EventArgs.Empty);
 			Assert.Null(H.Get<FormProgress>(form, "_progress"));
 			H.Exit(form);
 		}

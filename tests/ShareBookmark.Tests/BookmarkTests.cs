@@ -145,7 +145,7 @@ namespace ShareBookmark.Tests
 		public void FavoritesAreImportedByDragIntoAFolder()
 		{
 			string favorites = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Favorites");
-			string longUrl = "http://long.example/" + new string('x', 320);
+			string longUrl = "http://long.example/" + new string('x', 600);
 			Directory.CreateDirectory(Path.Combine(favorites, "News"));
 			DirectoryInfo work = Directory.CreateDirectory(Path.Combine(favorites, "Work"));
 			work.Attributes |= FileAttributes.ReadOnly;
