@@ -90,8 +90,14 @@ namespace ShareBookmark.Tests
 			Assert.Equal(DialogResult.OK, about.ShowDialog(form));
 			Assert.Equal("ShareBookmark\nVersion " + LoginInfo._version, label.Text);
 
+			// Exit asks to save what is unsaved; H.Exit answers Yes.
+			manager.OnPrepare();
+			manager.OpenProject(manager.CreateNewProject());
+			manager.Doc.TopNode.Add("HTTP", "Unsaved");
+			manager.SetModified();
 			H.Exit(form);
 			Assert.True(form.IsDisposed);
+			Assert.Equal("Unsaved", ((XXmlNode)new Manager().LoadProject(manager.ActiveProject).TopNode.FirstChild).NodeName);
 		}
 
 		[Fact]
