@@ -148,8 +148,9 @@ namespace ShareBookmark
 			{
 				// The path is recorded once the file is written, so a folder made later still
 				// counts as a change of path and loads the solution.
-				_projects.Save(SolutionPath.FullName);
-				_sSolutionPathName = SolutionPath.FullName;
+				string path = SolutionPath.FullName;
+				_projects.Save(path);
+				_sSolutionPathName = path;
 				// The property is used, not the field; clearing it does not touch write times.
 				bModified = false;
 			} 
