@@ -291,7 +291,8 @@ namespace ShareBookmark
             // the node Man returns, so a rejected or changed name shows correctly.
             e.CancelEdit = true;
 
-            RenameProject(ref lvItem, e.Label);
+            // Mono hands over the label with the line break of the Enter that ended the edit.
+            RenameProject(ref lvItem, e.Label == null ? null : e.Label.TrimEnd('\r', '\n'));
         }
 
         private void listViewProjects_KeyUp(object sender, KeyEventArgs keyEvent)

@@ -106,7 +106,7 @@ namespace ShareBookmark
 			// 
 			// linkLabelConnect
 			// 
-			this.linkLabelConnect.Anchor = System.Windows.Forms.AnchorStyles.Right;
+			this.linkLabelConnect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.linkLabelConnect.AutoSize = true;
 			this.linkLabelConnect.Location = new System.Drawing.Point(92, 157);
 			this.linkLabelConnect.Name = "linkLabelConnect";
@@ -138,7 +138,7 @@ namespace ShareBookmark
 			// 
 			// linkLabelRegister
 			// 
-			this.linkLabelRegister.Anchor = System.Windows.Forms.AnchorStyles.Left;
+			this.linkLabelRegister.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
 			this.linkLabelRegister.AutoSize = true;
 			this.linkLabelRegister.Location = new System.Drawing.Point(3, 157);
 			this.linkLabelRegister.Name = "linkLabelRegister";

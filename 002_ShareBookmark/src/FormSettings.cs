@@ -44,6 +44,9 @@ namespace ShareBookmark
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			Utils.SaveModified();
+			// The manager no longer calls into this window or its login page once it is closed.
+			ctrlRStorage.RemoveListener(_manager);
+			_manager._listener -= new OnEventFromManager(ProcessManagerEvent);
 			base.OnFormClosing(e);
 		}
 
@@ -76,7 +79,10 @@ namespace ShareBookmark
 		private void checkBoxAlwaysOnTop_CheckedChanged(object sender, EventArgs e)
 		{
 			bool check = checkBoxAlwaysOnTop.Checked;
-			reg.AlwaysOnTop = check;
+			// Written through a key opened now: under Mono a key opened before another handle on it
+			// was closed (a sync's Utils.Save) writes nothing.
+			using (Reg reg = new Reg())
+				reg.AlwaysOnTop = check;
 			if (Man != null)
 			{
 				Man.Notify(MangerEventArgs.Act.AlwaysOnTopChanged,null);

@@ -47,6 +47,8 @@ namespace ShareBookmark.Tests
 			email.Text = "me@home.com";
 			H.Get<TextBox>(login, "textBoxPwd").Text = "secret";
 			Assert.Equal("", marks.GetError(email));
+			// A sync writes the settings key in between, as after Register and Connect.
+			Utils.Save();
 			H.Get<CheckBox>(settings, "checkBoxAlwaysOnTop").Checked = true;
 			H.Get<CheckBox>(settings, "checkBoxWorkOffline").Checked = true;
 			H.Get<CheckBox>(settings, "checkBoxAutoSync").Checked = true;

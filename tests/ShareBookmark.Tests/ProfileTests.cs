@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BiConnection;
 using Xunit;
@@ -17,6 +18,23 @@ namespace ShareBookmark.Tests
 			return list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
 		}
 
+		/// <summary>
+		/// Posts text, then Enter, to the box in which list edits a label, and lets the window
+		/// loop handle them.
+		/// </summary>
+		static void Type(string text, ListView list)
+		{
+			object items = H.Get<object>(list, "item_control");
+			IntPtr box = H.Get<TextBox>(items, "edit_text_box").Handle;
+			MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+				.First(m => m.Name == "PostMessage" && m.GetParameters()[0].ParameterType == typeof(IntPtr));
+			Type msg = post.GetParameters()[1].ParameterType;
+			foreach (char c in text)
+				post.Invoke(null, new object[] { box, Enum.ToObject(msg, 0x102), (IntPtr)c, IntPtr.Zero });
+			post.Invoke(null, new object[] { box, Enum.ToObject(msg, 0x100), (IntPtr)Keys.Enter, IntPtr.Zero });
+			H.Pump(300);
+		}
+
 		[Fact]
 		public void ProfilesAreMadeRenamedActivatedReorderedMergedAndDeleted()
 		{
@@ -25,12 +43,13 @@ namespace ShareBookmark.Tests
 			H.Get<TabControl>(form, "tabControl").SelectedIndex = 1;
 			CtrlProfileManager profiles = H.Get<CtrlProfileManager>(form, "ctrlProjectsManager");
 			TListView list = H.Get<TListView>(profiles, "listViewProjects");
+			// A new profile's name is edited at once: "Home" typed and Enter, as keys reach the
+			// edit box; Enter alone keeps the name given.
 			profiles.New();
+			Type("Home", list);
 			profiles.New();
-			Assert.Equal(new[] { "NewProfile", "NewProfile(2)" }, Names(list));
-
-			H.Call(profiles, "listViewProjects_AfterLabelEdit", list, new LabelEditEventArgs(0, "Home"));
-			Assert.Equal(new[] { "Home", "NewProfile(2)" }, Names(list));
+			Type("", list);
+			Assert.Equal(new[] { "Home", "NewProfile" }, Names(list));
 			list.SelectedItems.Clear();
 			list.Items[0].Selected = true;
 			profiles.Open();
@@ -40,7 +59,7 @@ namespace ShareBookmark.Tests
 			// Dropped on the lower edge of the other profile it moves behind it.
 			Rectangle second = list.Items[1].Bounds;
 			H.Drop(list, list.Get(list.Items[0]).Clone(), new Point(second.X + 5, second.Bottom - 3));
-			Assert.Equal(new[] { "NewProfile(2)", "Home" }, Names(list));
+			Assert.Equal(new[] { "NewProfile", "Home" }, Names(list));
 
 			// Dropped on the other profile's name, and confirmed, the two merge.
 			manager.OpenProject(list.Get(list.Items[0]));
@@ -50,7 +69,7 @@ namespace ShareBookmark.Tests
 			using (H.Answer(DialogResult.Yes))
 				H.Drop(list, list.Get(list.Items[0]).Clone(), new Point(home.X + 5, home.Y + 5));
 			XXmlNode merged = list.Get(list.Items[1]);
-			Assert.Equal("Home_NewProfile(2)", merged.NodeName);
+			Assert.Equal("Home_NewProfile", merged.NodeName);
 			Assert.Equal("Mail", ((XXmlNode)manager.LoadProject(merged).TopNode.FirstChild.FirstChild).NodeName);
 
 			// The active profile goes, then another: no error.
@@ -58,7 +77,7 @@ namespace ShareBookmark.Tests
 			{
 				list.Items[0].Selected = true;
 				profiles.Delete();
-				Assert.Equal(new[] { "Home_NewProfile(2)" }, Names(list));
+				Assert.Equal(new[] { "Home_NewProfile" }, Names(list));
 				Assert.Null(manager.ActiveProject);
 				list.Items[0].Selected = true;
 				profiles.Delete();

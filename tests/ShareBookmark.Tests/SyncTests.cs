@@ -108,6 +108,10 @@ namespace ShareBookmark.Tests
 			manager.OpenProject(manager.CreateNewProject());
 			Assert.True(manager.DoSync());
 			Assert.True(manager.DoSync());
+			// The Settings window that the first start opens, closed again.
+			FormSettings settings = new FormSettings(manager);
+			settings.Show();
+			settings.Close();
 			List<MangerEventArgs> events = H.Listen(manager);
 			Utils.bAutoSync = true;
 			try
