@@ -149,10 +149,13 @@ namespace ShareBookmark.Tests
 		}
 
 		/// <summary>
-		/// Menu → Exit, saving what is unsaved.
+		/// Menu → Exit, saving what is unsaved. The progress window goes first: its timer would
+		/// close it later, through the disposed main window, in another test.
 		/// </summary>
 		public static void Exit(FormMain form)
 		{
+			foreach (Form owned in form.OwnedForms)
+				owned.Close();
 			using (Answer(DialogResult.Yes))
 				Call(form, "exitToolStripMenuItem_Click", null, EventArgs.Empty);
 			form.Dispose();
