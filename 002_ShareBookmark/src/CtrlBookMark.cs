@@ -262,9 +262,8 @@ namespace ShareBookmark
 		public override void Play() 
 		{
 			TTreeNode node = treeView.ActiveNode; 
-			// Folders are not filtered out here; CanPlay is what keeps folders from playing
-			// through the menus.
-			if(node != null) {
+			// Folders are not played, also on a double click, which no menu state guards.
+			if(CanPlay()) {
 				Man.Play(node.NodeURL);
 			}
 		}
@@ -486,6 +485,8 @@ namespace ShareBookmark
 			// Paste is judged on the clicked node, not on the active one, and is disabled when the
 			// click hit no node.
 			pasteToolStripMenuItem.Enabled = node != null && node.CanPasteFromClipbord();
+			// An empty tree has no node to copy.
+			copyToolStripMenuItem.Enabled = treeView.ActiveNode != null;
 			// Cut removes the node, so it follows the same rule as Delete.
 			cutToolStripMenuItem.Enabled = CanDelete();
 		}

@@ -20,6 +20,14 @@ namespace ShareBookmark
 		}
 
 
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			// The manager no longer calls into this window once it is closed.
+			if (_manager != null)
+				_manager._listener -= new OnEventFromManager(ProcessManagerEvent);
+			base.OnFormClosed(e);
+		}
+
 		private void FormAAA_Load(object sender, EventArgs e)
 		{
 			Utils.Load();

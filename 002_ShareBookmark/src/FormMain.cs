@@ -15,6 +15,12 @@ namespace ShareBookmark
         /// </summary>
         bool _bExit;
 
+        /// <summary>
+        /// Set once OnLoad has read the settings. A copy that closes before that saves nothing,
+        /// so the running copy's bounds and settings stay as they are.
+        /// </summary>
+        bool _bLoaded;
+
         FormProgress _progress;   // progress form
         FormSettings _dlgTools;   // tools form
 
@@ -64,17 +70,19 @@ namespace ShareBookmark
             try
             {
                 // Sets _bExit first, so the Close() call below ends the app instead of hiding it
-                // to the tray.
+                // to the tray; nothing is loaded after it.
                 if ( IsApplicationAlreadyRunning() )
                 {
                     _bExit = true;
                     MessageBox.Show(this, "The application already running", "ShareBookmark");
                     Close();
+                    return;
                 }
 
                 // Utils.Load opens and closes the same registry key, which under Mono leaves a key
                 // opened before it empty, so the settings are read after it.
                 Utils.Load();
+                _bLoaded = true;
                 Reg reg = new Reg();
 
                 // Registry settings and Utils are loaded before the saved bounds and login state
@@ -83,6 +91,7 @@ namespace ShareBookmark
                 bool bConnected = Utils.CheckLoginInfo();
 
                 Rectangle rectForm = reg.FormBounds;
+                reg.Close();
                 // Placed here and by AdjustFormPosition; Mono would centre it again after OnLoad.
                 StartPosition = FormStartPosition.Manual;
                 Bounds = rectForm;
@@ -565,8 +574,8 @@ namespace ShareBookmark
                     case MangerEventArgs.Act.AlwaysOnTopChanged:
                         {
                             // Reads the stored value again, because the event carries no flag.
-                            Reg reg = new Reg();
-                            TopMost = reg.AlwaysOnTop;
+                            using (Reg reg = new Reg())
+                                TopMost = reg.AlwaysOnTop;
                             break;
                         }
 
@@ -653,6 +662,9 @@ namespace ShareBookmark
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
+            if (!_bLoaded)
+                return;
+
             using (Reg reg = new Reg())
             {
                 reg.FormBounds = this.Bounds;
@@ -666,8 +678,9 @@ namespace ShareBookmark
                 return;
             }
 
-            // Any close other than an explicit exit just hides the window to the tray.
-            if (!_bExit)
+            // A close by the user, other than an explicit exit, just hides the window to the tray;
+            // a close by Windows, such as at logoff, goes through.
+            if (!_bExit && e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 ShowForm(false);
@@ -766,14 +779,15 @@ namespace ShareBookmark
         }
  
         /// <summary>
-        /// The save prompt result is not checked, so the project opens even after Cancel.
+        /// Cancel in the save prompt leaves the open project as it is.
         /// </summary>
         private void OpenProjectMenuItem_Click(object sender, EventArgs e)
         {
             ToolStripMenuItem item = sender as ToolStripMenuItem;
             if (item != null)
             {
-                SaveModified(true);
+                if (SaveModified(true) == DialogResult.Cancel)
+                    return;
 
                 BiConnection.XXmlNode sol = item.Tag as BiConnection.XXmlNode;
                 _manager.OpenProject(sol);

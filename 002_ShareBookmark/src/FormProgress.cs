@@ -37,6 +37,8 @@ namespace ShareBookmark
 				timer.Enabled = true;
 				timer.Start();
 				timer.Tick += new EventHandler(timer_tick);
+				// A closed window is not shown again, so its timer goes with it.
+				FormClosed += delegate { timer.Dispose(); };
 			}
 			catch
 			{

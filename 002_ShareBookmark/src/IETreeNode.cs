@@ -76,7 +76,8 @@ namespace ShareBookmark
 
             string type = isDir ? TNodeType.Folder.ToString() : uri.Scheme.ToUpper();         
             FileAttributes attr = fileInfo.Attributes;
-            string name = Path.GetFileNameWithoutExtension(fileInfo.Name);
+            // A folder's name has no extension to drop, even with a dot in it.
+            string name = isDir ? fileInfo.Name : Path.GetFileNameWithoutExtension(fileInfo.Name);
 
             // The favorites folder named "Links" is shown as the "Favorites Bar" and always
             // treated as a folder.

@@ -34,7 +34,8 @@ namespace ShareBookmark
 
 		public void SaveFavorites()
 		{
-			((XmlDocument)_doc).Save(@"C:\Favorites.txt");
+			// In the user's own data folder: the root of the system drive is not writable by a user.
+			((XmlDocument)_doc).Save(Reg.AppDataFolder1 + "Favorites.txt");
 		}
 	}
 }

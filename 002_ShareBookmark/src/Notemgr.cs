@@ -37,13 +37,14 @@ namespace ShareBookmark
         private List<string> _downloaded = new List<string>();// the nodes that were downloaded
         private List<string> _deleted = new List<string>();// the nodes that were deleted
 
-        private System.Timers.Timer aTimer = new System.Timers.Timer();
+        // Ticks on the window thread that starts it, as a sync runs there.
+        private System.Windows.Forms.Timer aTimer = new System.Windows.Forms.Timer();
         private System.Timers.Timer _timer = new System.Timers.Timer();
 
         public Manager()
         {
             // Auto-sync timer, started when something is modified
-            aTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
+            aTimer.Tick += new EventHandler(OnTimedEvent);
             aTimer.Interval = AUTO_SYNC_INTERVAL;
             aTimer.Enabled = false;
 
@@ -56,7 +57,7 @@ namespace ShareBookmark
             _timer.Enabled = true;
         }
 
-        private void OnTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
+        private void OnTimedEvent(Object source, EventArgs e)
         {
             aTimer.Enabled = false;
             if (bModified)
@@ -382,7 +383,7 @@ namespace ShareBookmark
             {
                 Console.WriteLine(ex.Message);
             }
-            return this.Doc;
+            return new BiConnection.TXmlDoc();
         }
 
         public bool OpenProject()
@@ -569,6 +570,7 @@ namespace ShareBookmark
             catch (BiConnection.BiException ex)
             {
                 Console.WriteLine("Manager::Connect::BiException: {0}", ex.Message);
+                Utils.bAlive = ConnectionStatus.broken;
                 WriteErrorStatus(ex.Message);
                 return false;
             }
@@ -602,6 +604,7 @@ namespace ShareBookmark
                     if (RemoteTopNode == null)
                     {// send everything
                         UploadAll(storage);
+                        Utils.FtpHadConnected = true;
                     }
                     else
                     {
@@ -656,6 +659,10 @@ namespace ShareBookmark
             }
             finally
             {
+                // A sync that failed or stopped early waits for no reply any more, so auto sync
+                // can run again.
+                if (Utils.bAlive == ConnectionStatus.WAIT_FOR_REPLY)
+                    Utils.bAlive = ConnectionStatus.broken;
                 Notify(MangerEventArgs.Act.SyncDone, "");
             }
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Win32;
 using BiConnection;
 
@@ -177,10 +179,25 @@ namespace ShareBookmark
 			set { SetValue(FTP_EMAIL, value);  }
 		}
 
+		/// <summary>
+		/// Stored encrypted for the current user (DPAPI); a value stored in plain text before is
+		/// read as it is.
+		/// </summary>
 		public string FtpPwd
 		{
-			get { return GetValue(FTP_PWD);  }
-			set { SetValue(FTP_PWD, value);  }
+			get
+			{
+				string sValue = GetValue(FTP_PWD);
+				try
+				{
+					return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(sValue), null, DataProtectionScope.CurrentUser));
+				}
+				catch
+				{
+					return sValue;
+				}
+			}
+			set { SetValue(FTP_PWD, Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)));  }
 		}
 
 		public string FtpFolder

@@ -360,6 +360,7 @@ namespace ShareBookmark
 
         protected override void OnDragLeave(EventArgs e)
         {
+            HideUnderscore();
             base.OnDragLeave(e);
         }
 

@@ -59,8 +59,11 @@ namespace ShareBookmark
 		//	Copyコンストラクター
 		public override object Clone()
 		{
-			// The clone shares the same _xmlNode, so editing either one changes a single XML node.
-			return this.MemberwiseClone();
+			// The clone shares the same _xmlNode, so editing either one changes a single XML node,
+			// but it is a tree node of its own: no tree, parent or children of this one.
+			TTreeNode node = new TTreeNode( _xmlNode );
+			node.CreateChildren();
+			return node;
 		}
 
 		//

@@ -436,8 +436,9 @@ namespace ShareBookmark
 			{
 				case CursorPosition.between:		// insert between nodes, same level
 					// All checks run before RemoveNode, so a rejected drop leaves the tree
-					// untouched.
-					if (parent != nodeDrop.Parent || nodeDrop.IsDescendant(refNode))
+					// untouched. A node dropped after itself would be removed with nothing to
+					// insert it after.
+					if (refNode.NodeID == nodeDrop.NodeID || nodeDrop.IsDescendant(refNode))
 					{
 						MessageBox.Show("Wrong destination folder", "Wrong destination");
 						return;

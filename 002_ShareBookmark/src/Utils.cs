@@ -124,8 +124,10 @@ namespace ShareBookmark
 			{
 				LoginInfo ftp = new LoginInfo();
 				// Profile i lives under the key "FTP"+i.
-				reg = new Reg("FTP"+i);
-				reg.Write( ref ftp );
+				using( reg = new Reg("FTP"+i) )
+				{
+					reg.Write( ref ftp );
+				}
 				_logins.Add( ftp );
 			}
 			FtpActivate( sFtpActiveConnectionId );

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using BiConnection;
@@ -28,6 +30,27 @@ namespace ShareBookmark.Tests
 			Assert.Equal("Please, specify connection", progress.Text);
 			Assert.Contains("Please enter the email address", H.Get<Label>(progress, "label").Text);
 			H.Exit(form);
+
+			// With a process of the same name running, a second copy says so and closes, and
+			// leaves the bounds that the first one saved.
+			Rectangle bounds = new Reg().FormBounds;
+			string sameName = Path.Combine(Path.GetTempPath(), Process.GetCurrentProcess().ProcessName);
+			File.Copy("/bin/sleep", sameName, true);
+			using (Process other = Process.Start(sameName, "60"))
+			{
+				try
+				{
+					using (H.Answer(DialogResult.OK))
+						form = H.Main(new Manager());
+					Assert.True(form.IsDisposed);
+					Assert.Null(H.Get<FormSettings>(form, "_dlgTools"));
+					Assert.Equal(bounds, new Reg().FormBounds);
+				}
+				finally
+				{
+					other.Kill();
+				}
+			}
 		}
 
 		[Fact]
@@ -58,6 +81,7 @@ namespace ShareBookmark.Tests
 			Assert.Equal("Home", Utils.FtpTitle);
 			Assert.Equal("me@home.com", Utils.FtpEmail);
 			Assert.Equal("secret", Utils.FtpPwd);
+			Assert.NotEqual("secret", new Reg("FTP0").GetValue(Reg.FTP_PWD));
 			Assert.True(new Reg().AlwaysOnTop);
 			Assert.True(Utils.bWorkOffline);
 			Assert.True(Utils.bAutoSync);
@@ -138,6 +162,10 @@ namespace ShareBookmark.Tests
 			form.Close();
 			Assert.False(form.IsDisposed);
 			Assert.False(form.ShowInTaskbar);
+			// Windows closing it, as at logoff, is not turned into hiding.
+			FormClosingEventArgs logoff = new FormClosingEventArgs(CloseReason.WindowsShutDown, false);
+			H.Call(form, "OnFormClosing", logoff);
+			Assert.False(logoff.Cancel);
 			H.Call(form, "notifyIcon_DoubleClick", null, EventArgs.Empty);
 			Assert.True(form.ShowInTaskbar);
 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -59,6 +60,12 @@ namespace ShareBookmark.Tests
 			Assert.Equal("News", news.NodeName);
 			Assert.Equal("http://news.example/", news.NodeURL);
 
+			// Dropped just below itself, a bookmark stays where it is.
+			using (H.Answer(DialogResult.OK))
+				H.Drop(tree, news, new Point(news.Bounds.X + 3, news.Bounds.Bottom - 2));
+			Assert.Same(news, root.Nodes[1]);
+			Assert.Equal(3, root.Nodes.Count);
+
 			tree.SelectedNode = mail;
 			H.Call(page, "cutToolStripMenuItem_Click", null, EventArgs.Empty);
 			Assert.Equal(2, root.Nodes.Count);
@@ -93,9 +100,15 @@ namespace ShareBookmark.Tests
 		public void PastedBookmarkKeepsItsNameAndOnlyItGetsNewIds()
 		{
 			Manager manager;
-			CtrlBookMark page;
-			TTreeView tree;
-			FormMain form = WithProfile(out manager, out page, out tree);
+			FormMain form = H.MainWithLogin(out manager);
+			CtrlBookMark page = H.Get<CtrlBookMark>(form, "ctrlBookMark");
+			TTreeView tree = H.Get<TTreeView>(page, "treeView");
+			// With no profile shown the tree is empty and its menu's Copy does nothing.
+			Assert.Equal(0, tree.Nodes.Count);
+			H.Call(page, "contextMenuStrip_Opening", tree, new CancelEventArgs());
+			H.Get<ToolStripMenuItem>(page, "copyToolStripMenuItem").PerformClick();
+			manager.OnPrepare();
+			manager.CreateNewProject();
 			TTreeNode root = tree.RootNode;
 			TTreeNode folder = NewNode(page, tree, root, true, "Folder", null);
 			TTreeNode other = NewNode(page, tree, folder, false, "Other", "http://other.example/");
@@ -150,6 +163,7 @@ namespace ShareBookmark.Tests
 			DirectoryInfo work = Directory.CreateDirectory(Path.Combine(favorites, "Work"));
 			work.Attributes |= FileAttributes.ReadOnly;
 			File.WriteAllText(Path.Combine(favorites, "Example.url"), "[InternetShortcut]\r\nURL=http://example.com/\r\n");
+			File.WriteAllText(Path.Combine(favorites, "Crème.url"), "[InternetShortcut]\r\nURL=http://creme.example/\r\n");
 			File.WriteAllText(Path.Combine(favorites, "News", "Paper.url"), "[DEFAULT]\r\nBASEURL=x\r\n[InternetShortcut]\r\nURL=http://paper.example/\r\n");
 			File.WriteAllText(Path.Combine(favorites, "Work", "Long.url"), "[InternetShortcut]\r\nURL=" + longUrl + "\r\n");
 
@@ -174,6 +188,9 @@ namespace ShareBookmark.Tests
 			H.Drop(tree, news, OnText(target));
 			tree.ExpandAll();
 			H.Drop(tree, example, OnText(target));
+			// Dropped just below the folder, beside it.
+			tree.ExpandAll();
+			H.Drop(tree, top.Nodes.Cast<TTreeNode>().Single(n => n.NodeName == "Crème"), new Point(target.Bounds.X + 3, target.Bounds.Bottom - 2));
 			page.Save();
 			import.Close();
 
@@ -183,6 +200,7 @@ namespace ShareBookmark.Tests
 			Assert.Equal("Paper", paper.NodeName);
 			Assert.Equal("http://paper.example/", paper.GetAttribute("url"));
 			Assert.Equal("http://example.com/", ((XXmlNode)saved.LastChild).GetAttribute("url"));
+			Assert.Equal("Crème", ((XXmlNode)saved.NextSibling).NodeName);
 			H.Exit(form);
 		}
 	}

@@ -113,13 +113,17 @@ namespace ShareBookmark.Tests
 			settings.Show();
 			settings.Close();
 			List<MangerEventArgs> events = H.Listen(manager);
+			int syncThread = 0;
+			manager._listener += delegate(object sender, MangerEventArgs e) { syncThread = Thread.CurrentThread.ManagedThreadId; };
 			Utils.bAutoSync = true;
 			try
 			{
+				// The auto sync runs on the window thread, as every other sync does.
 				manager.SetModified();
 				for (int i = 0; i < 450 && !events.Exists(e => e.Event == MangerEventArgs.Act.SyncDone); i++)
-					Thread.Sleep(100);
+					H.Pump(100);
 				Assert.True(events.Exists(e => e.Event == MangerEventArgs.Act.SyncDone));
+				Assert.Equal(Thread.CurrentThread.ManagedThreadId, syncThread);
 
 				events.Clear();
 				manager.OnGUIActivated();
@@ -143,9 +147,13 @@ namespace ShareBookmark.Tests
 			H.Server.Stop();
 			try
 			{
+				// A failed sync or connect waits for no reply, so auto sync can try again.
 				Assert.False(manager.DoSync());
+				Assert.Equal(ConnectionStatus.broken, Utils.bAlive);
 				Utils.FtpHadConnected = true;
+				Utils.bAlive = ConnectionStatus.alive;
 				Assert.False(manager.DoConnect());
+				Assert.Equal(ConnectionStatus.broken, Utils.bAlive);
 				List<string> errors = H.Texts(events, MangerEventArgs.Act.ErrorStatus);
 				Assert.Equal(2, errors.Count);
 				Assert.All(errors, s => Assert.StartsWith("Cannot reach the server " + Cons._sServer, s));
