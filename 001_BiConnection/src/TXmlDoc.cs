@@ -35,7 +35,7 @@ namespace BiConnection
 			string dt=Now();
 			XXmlNode node=(XXmlNode)base.CreateElement(tag);
 			node.CreateGUID();
-			node.SetAttribute("name",name);
+			node.SetAttribute(ATT.NAME,name);
 		    node.SetAttribute("CreationTimeUtc",dt);
 			node.SetAttribute("LastWriteTimeUtc",dt);
 			return node;

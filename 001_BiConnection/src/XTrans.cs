@@ -82,7 +82,7 @@ namespace BiConnection
 					case eWhat.login:
 						// Only a login request can be acknowledged here, and only when the reply
 						// names Login and is an ACK.
-						return attr.What == "Login" && _reply.IsAck; //Sanity check
+						return attr.What == ATT.LOGIN && _reply.IsAck; //Sanity check
 				}
 				return false;
 			}
@@ -108,20 +108,20 @@ namespace BiConnection
 						case eWhat.login:
 							// Debug builds stop on a reply naming a different command; release
 							// builds return false.
-							Debug.Assert(attr.What == "Login");
-							if(attr.What != "Login")
+							Debug.Assert(attr.What == ATT.LOGIN);
+							if(attr.What != ATT.LOGIN)
 								return false;
 							// A login may end in ACK, NACK or QUIT; other gets expect DATA or
 							// NACK.
 							return _reply.IsAck || _reply.IsQuit || _reply.IsNack;
 						case eWhat.file:
-							Debug.Assert(attr.What == "File");
-							if(attr.What != "File")
+							Debug.Assert(attr.What == ATT.FILE);
+							if(attr.What != ATT.FILE)
 								return false;
 							return _reply.IsData || _reply.IsNack;
 						case eWhat.solution:
-							Debug.Assert(attr.What == "Solution");
-							if(attr.What != "Solution")
+							Debug.Assert(attr.What == ATT.SOLUTION);
+							if(attr.What != ATT.SOLUTION)
 								return false;
 							return _reply.IsData || _reply.IsNack;
 					}
@@ -131,18 +131,18 @@ namespace BiConnection
 					switch(What )
 					{
 						case eWhat.register:
-							Debug.Assert(attr.What == "Register");
-							if(attr.What != "Register")
+							Debug.Assert(attr.What == ATT.REGISTER);
+							if(attr.What != ATT.REGISTER)
 								return false;
 							return _reply.IsAck || _reply.IsNack; 
 						case eWhat.file:
-							Debug.Assert(attr.What == "File");
-							if(attr.What != "File")
+							Debug.Assert(attr.What == ATT.FILE);
+							if(attr.What != ATT.FILE)
 								return false;
 							return _reply.IsAck || _reply.IsNack; 
 						case eWhat.solution:
-							Debug.Assert(attr.What == "Solution");
-							if(attr.What != "Solution")
+							Debug.Assert(attr.What == ATT.SOLUTION);
+							if(attr.What != ATT.SOLUTION)
 								return false;
 							return _reply.IsAck || _reply.IsNack;
 					}

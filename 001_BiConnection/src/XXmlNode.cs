@@ -49,7 +49,7 @@ namespace BiConnection
 		{
 			get
 			{
-				string id=GetAttribute("id");
+				string id=GetAttribute(ATT.ID);
 				return id!=null && id.Length > 0 ? id:"";
 			}
 		}
@@ -57,19 +57,19 @@ namespace BiConnection
 		{
 			get
 			{
-				string name=GetAttribute("name");
+				string name=GetAttribute(ATT.NAME);
 				return (name!=null && name.Length > 0) ? name:"";
 			}
 			set
 			{
-				SetAttribute("name",value);
+				SetAttribute(ATT.NAME,value);
 			}
 		}
 		public string DisplayName
 		{
 			get
 			{
-				string name=GetAttribute("name");
+				string name=GetAttribute(ATT.NAME);
 				return (name!=null && name.Length > 0) ? name:NodeTag;
 			}
 		}
@@ -120,7 +120,7 @@ namespace BiConnection
 
 		public void CreateGUID()
 		{
-			SetAttribute ("id", Guid.NewGuid().ToString());
+			SetAttribute (ATT.ID, Guid.NewGuid().ToString());
 		}
 		public static string Now()
 		{
@@ -153,17 +153,16 @@ namespace BiConnection
 		{
 			get
 			{
-				string fi=GetAttribute("fileinfo");
+				string fi=GetAttribute(ATT.FILEINFO);
 				if(fi==null || fi.Length==0)
 					return null;
-				string s=fi;
-				return new System.IO.FileInfo(s);
+				return new System.IO.FileInfo(fi);
 			}
 			set
 			{
 				// Stores the FileInfo text, which is the path it was built from; a null value
 				// throws here.
-				SetAttribute("fileinfo",value.ToString());
+				SetAttribute(ATT.FILEINFO,value.ToString());
 			}
 		}
         public string PathInfo
@@ -171,14 +170,14 @@ namespace BiConnection
             get
             {
                 // Unlike FileInfo, a missing path gives an empty string rather than null.
-                string fi = GetAttribute("fileinfo");
+                string fi = GetAttribute(ATT.FILEINFO);
                 if (fi == null)
                     return "";
                 return fi;
             }
             set
             {
-                SetAttribute("fileinfo", value);
+                SetAttribute(ATT.FILEINFO, value);
             }
         }
 
@@ -186,7 +185,7 @@ namespace BiConnection
 		{
 			get
 			{
-				string uri=GetAttribute("url");
+				string uri=GetAttribute(ATT.URL);
 				if(uri==null || uri.Length==0)
 					return null;
 				return new Uri(uri);
@@ -216,41 +215,40 @@ namespace BiConnection
 		/// Compare's only node's last write time
 		/// </summary>
 		/// <param name="nodeSrc"></param>
-		public bool IsOlder(XXmlNode nodeSrc)
+		public bool IsSameOrNewer(XXmlNode nodeSrc)
 		{
 			DateTime src=nodeSrc.LastWriteTimeUtc;	
 			DateTime dst=LastWriteTimeUtc;	
-			// True when this node was written at the same time as nodeSrc or later, despite the
-			// name; equal times count as true.
+			// Equal times count as true.
 			return dst>=src;
 		}
-		public XXmlNode FindOlder(XXmlNode nodeSrc)
+		public XXmlNode FindSameOrNewer(XXmlNode nodeSrc)
 		{
 			XXmlNode node=Find (nodeSrc.NodeID);
 			// Returns null only when the match is strictly earlier than nodeSrc; a node that is
 			// not found also gives null.
-			if(node==null || node.IsOlder (nodeSrc))
+			if(node==null || node.IsSameOrNewer (nodeSrc))
 				return node;
 			return null;
 		}
 		/// <summary>
-		/// Walks the whole subtree and keeps a node only when it was written strictly later than
+		/// Walks the whole subtree and keeps a node only when it was written strictly earlier than
 		/// the current pick, so on ties the first node visited wins.
 		/// </summary>
-		public void FindOldest(ref XXmlNode latestNode)
+		public void FindOldest(ref XXmlNode oldestNode)
 		{
-			if(latestNode==null || !IsOlder (latestNode))
+			if(oldestNode==null || !IsSameOrNewer (oldestNode))
 			{
-				latestNode=this;
+				oldestNode=this;
 			}
 			foreach (XXmlNode child in this.ChildNodes )
-				child.FindOldest (ref latestNode);
+				child.FindOldest (ref oldestNode);
 		}
 		public XXmlNode FindOldest()
 		{
-			XXmlNode nodeLatest=null;
-			FindOldest(ref nodeLatest);
-			return nodeLatest;
+			XXmlNode nodeOldest=null;
+			FindOldest(ref nodeOldest);
+			return nodeOldest;
 		}
 		public XXmlNode RemoveNode()
 		{

@@ -509,7 +509,7 @@ namespace ShareBookmark
             _uploaded.Clear();
             foreach (XXmlNode node in TopNode)
             {
-                XXmlNode anotherNode = RemoteTopNode.FindOlder(node);
+                XXmlNode anotherNode = RemoteTopNode.FindSameOrNewer(node);
                 if (anotherNode == null)
                 {
                     WriteStatus("Uploading '" + node.NodeName + "'");
@@ -526,7 +526,7 @@ namespace ShareBookmark
             {
                 if (_deleted.IndexOf(remoteNode.NodeID) >= 0) continue;
              
-                XXmlNode node = TopNode.FindOlder(remoteNode);
+                XXmlNode node = TopNode.FindSameOrNewer(remoteNode);
                 if (node == null)
                 {
                     WriteStatus("Downloading '" + remoteNode.NodeName + "'");
