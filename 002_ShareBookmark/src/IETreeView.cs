@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using BiConnection;
-using System.Xml;
 
 namespace ShareBookmark
 {
@@ -35,7 +34,7 @@ namespace ShareBookmark
 		public void SaveFavorites()
 		{
 			// In the user's own data folder: the root of the system drive is not writable by a user.
-			((XmlDocument)_doc).Save(Reg.AppDataFolder1 + "Favorites.txt");
+			_doc.Save(Reg.AppDataBaseFolder + "Favorites.txt");
 		}
 	}
 }

@@ -96,7 +96,7 @@ namespace ShareBookmark
 		/// </summary>
 		public static string AppDataFolder(LoginInfo info)
 		{
-			string sValue = AppDataFolder1;
+			string sValue = AppDataBaseFolder;
 
 			if (info.Valid)
 			{
@@ -115,16 +115,16 @@ namespace ShareBookmark
 			return sValue;
 		}
 
-		public static string AppDataFolder1 
+		public static string AppDataBaseFolder 
 		{
 			get
 			{
-				string sValue = AppDataSpecialFolder + AppDataFolderRelative1;
+				string sValue = AppDataSpecialFolder + AppDataFolderRelative;
 				return sValue;
 			}
 		}
 
-		public static string AppDataFolderRelative1
+		public static string AppDataFolderRelative
 		{
 			get
 			{
@@ -229,7 +229,7 @@ namespace ShareBookmark
 		}
 
 		/// <summary>
-		/// The getter always returns false whatever was stored, so Write always loads bOwnServer as
+		/// The getter always returns false whatever was stored, so Read always loads bOwnServer as
 		/// false.
 		/// </summary>
 		public bool FtpUseOwnServer
@@ -290,10 +290,9 @@ namespace ShareBookmark
 		}
 
 		/// <summary>
-		/// Despite its name this loads registry values into info; a missing value becomes "" rather
-		/// than null.
+		/// A missing value becomes "" rather than null.
 		/// </summary>
-		public void Write(ref LoginInfo info)
+		public void Read(ref LoginInfo info)
 		{
 			info._email = EMail != null ? EMail : "";
 			info._host = FtpHost != null ? FtpHost : "";
@@ -306,7 +305,7 @@ namespace ShareBookmark
 			info.bOwnServer = FtpUseOwnServer;
 			info.FtpHadConnected = FtpHadConnected;
 	
-			// A blank or whitespace id gets a fresh GUID, but it is kept only in info until Read
+			// A blank or whitespace id gets a fresh GUID, but it is kept only in info until Write
 			// is called.
 			if (info._id.Trim().Length == 0)
 			{
@@ -315,9 +314,9 @@ namespace ShareBookmark
 		}
 
 		/// <summary>
-		/// Despite its name this stores info into the registry, the reverse of Write.
+		/// Stores info into the registry, the reverse of Read.
 		/// </summary>
-		public void Read(LoginInfo info)
+		public void Write(LoginInfo info)
 		{
 			EMail = info._email;
 			FtpHost = info._host;

@@ -19,15 +19,15 @@ namespace ShareBookmark
 		}
 		public static string SOLUTION_FILENAME
 		{
-			get{ return "Solution.txt"; }
+			get{ return Reg.SOLUTION_NAME; }
 		}
 		public static string SOLUTION_PATHNAME
 		{
-			get{ return Reg.AppDataFolder(_ftp)+"Solution.txt"; }
+			get{ return Reg.AppDataFolder(_ftp)+Reg.SOLUTION_NAME; }
 		}
 		public static string SETTINGS_FILENAME
 		{
-			get{ return Reg.AppDataFolder(_ftp)+"Settings.txt"; }
+			get{ return Reg.AppDataFolder(_ftp)+Reg.SETTINGS_NAME; }
 		}
 
 		//	Profileへのアクセス
@@ -62,8 +62,7 @@ namespace ShareBookmark
 		}
 		public static bool				FtpHadConnected{ 
 			get{ return _ftp.FtpHadConnected; }
-			// Sets the field directly, with the same effect as bModified.
-			set{ _ftp.FtpHadConnected = value; _bModified_ = true;}
+			set{ _ftp.FtpHadConnected = value; bModified = true;}
 		}
 		/// <summary>
 		/// Does not mark the profile modified, so a change alone does not trigger WriteReg.
@@ -126,7 +125,7 @@ namespace ShareBookmark
 				// Profile i lives under the key "FTP"+i.
 				using( reg = new Reg("FTP"+i) )
 				{
-					reg.Write( ref ftp );
+					reg.Read( ref ftp );
 				}
 				_logins.Add( ftp );
 			}
@@ -145,7 +144,7 @@ namespace ShareBookmark
 				{
 					using( reg = new Reg("FTP"+i++) )
 					{
-						reg.Read( ftp );
+						reg.Write( ftp );
 					}
 				}
 			}
@@ -277,16 +276,11 @@ namespace ShareBookmark
 			// Only the file name of the project path is kept; the file is placed in the active
 			// profile's folder.
 			FileInfo	fi = new FileInfo( project.PathInfo );
-			string		dir = Reg.AppDataFolder(_ftp);
-			string		pth = dir + fi.Name;
-			FileInfo	fnew = new FileInfo( pth );
-
-			return fnew;
+			return new FileInfo( Reg.AppDataFolder(_ftp) + fi.Name );
 		}
 		public static string LocalDir()
 		{
-			string		dir = Reg.AppDataFolder(_ftp);
-			return dir;
+			return Reg.AppDataFolder(_ftp);
 		}
 
 	}
