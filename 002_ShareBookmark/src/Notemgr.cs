@@ -16,18 +16,10 @@ namespace ShareBookmark
         private const int INACTIVITY_INTERVAL = 12 * 60;// in ticks, one hour
         private const int AUTO_SYNC_INTERVAL = 33 * 1000;// 33 seconds
 
-        private OnEventFromManager _eventHandlers = null;
-
         private bool _bModified;
         private int _inactivity_count;
 
-        public event OnEventFromManager _listener
-        {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            add { this._eventHandlers += value; }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-            remove { this._eventHandlers -= value; }
-        }
+        public event OnEventFromManager _listener;
 
 
         private BiConnection.TXmlDoc _doc = new BiConnection.TXmlDoc();// the currently opened project
@@ -38,15 +30,15 @@ namespace ShareBookmark
         private List<string> _deleted = new List<string>();// the nodes that were deleted
 
         // Ticks on the window thread that starts it, as a sync runs there.
-        private System.Windows.Forms.Timer aTimer = new System.Windows.Forms.Timer();
+        private System.Windows.Forms.Timer _autoSyncTimer = new System.Windows.Forms.Timer();
         private System.Timers.Timer _timer = new System.Timers.Timer();
 
         public Manager()
         {
             // Auto-sync timer, started when something is modified
-            aTimer.Tick += new EventHandler(OnTimedEvent);
-            aTimer.Interval = AUTO_SYNC_INTERVAL;
-            aTimer.Enabled = false;
+            _autoSyncTimer.Tick += new EventHandler(OnTimedEvent);
+            _autoSyncTimer.Interval = AUTO_SYNC_INTERVAL;
+            _autoSyncTimer.Enabled = false;
 
             // Tick every 5 seconds to count down the inactivity
             _timer.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedTick);
@@ -59,7 +51,7 @@ namespace ShareBookmark
 
         private void OnTimedEvent(Object source, EventArgs e)
         {
-            aTimer.Enabled = false;
+            _autoSyncTimer.Enabled = false;
             if (bModified)
             {
                 if (CanSync)
@@ -108,8 +100,8 @@ namespace ShareBookmark
         {
             if (bAutoSync)
             {
-                aTimer.Interval = AUTO_SYNC_INTERVAL;
-                aTimer.Enabled = true;
+                _autoSyncTimer.Interval = AUTO_SYNC_INTERVAL;
+                _autoSyncTimer.Enabled = true;
             }
         }
         private bool CommunicationAvailable
@@ -124,7 +116,7 @@ namespace ShareBookmark
         {
             get
             {
-                return _solution.ProgectNodes;
+                return _solution.ProjectNodes;
             }
         }
         public BiConnection.TXmlDoc Doc
@@ -202,9 +194,9 @@ namespace ShareBookmark
         }
         public void Notify(MangerEventArgs.Act e, object node)
         {
-            if (_eventHandlers != null)
+            if (_listener != null)
             {
-                _eventHandlers(this, new MangerEventArgs(e, node));
+                _listener(this, new MangerEventArgs(e, node));
             }
         }
         public void WriteStatus(string s)
@@ -705,7 +697,7 @@ namespace ShareBookmark
 	{
         private string _localdir;
         private LoginInfo _info;
-        private ClientConn _o = new ClientConn(Cons._sServer, Cons._port);
+        private ClientConn _conn = new ClientConn(Cons._sServer, Cons._port);
 
 		public RStorage( string localdir, LoginInfo info)
 		{
@@ -718,18 +710,16 @@ namespace ShareBookmark
 		}
         private Uri RemoteFile(string filename)
         {
-            Uri uri = new Uri(filename);
-            return uri;
+            return new Uri(filename);
         }
         private FileInfo LocalFile(string filename)
         {
-            FileInfo fileInfo = new FileInfo( _localdir + filename);
-            return fileInfo;
+            return new FileInfo( _localdir + filename);
         }
         public XTrans Reply
         {
             get { 
-                return _o.Trans; 
+                return _conn.Trans; 
             }
         }
         
@@ -738,7 +728,7 @@ namespace ShareBookmark
         {
             int Timeout = milliseconds / 100;
             
-            while (!_o.WaitHandle.WaitOne(100))
+            while (!_conn.WaitHandle.WaitOne(100))
             {
                 Application.DoEvents();
 
@@ -748,7 +738,7 @@ namespace ShareBookmark
                     return false;
                 }
             }
-            XTrans trans = _o.Trans;
+            XTrans trans = _conn.Trans;
             if (trans != null && trans.Nack)
             {
                 string str = "Server has rejected request, the reason is:\n";
@@ -766,19 +756,19 @@ namespace ShareBookmark
 
         public void Login()
         {
-            _o.Login(_info);
+            _conn.Login(_info);
             Wait();
         }
         public void Register()
         {
-            _o.Register(_info);
+            _conn.Register(_info);
             Wait();
         }
         public void Logout()
         {
-            if (_o.Connected)
+            if (_conn.Connected)
             {
-                _o.Quit();
+                _conn.Quit();
             }
         }
         public void Upload(string filename)
@@ -791,7 +781,7 @@ namespace ShareBookmark
             }
             BiConnection.TXmlDoc doc = new BiConnection.TXmlDoc();
             doc.Load(fileLocal.FullName);
-            _o.PutFile(doc, filename);
+            _conn.PutFile(doc, filename);
             Wait();
         }
         public void Upload(XXmlNode node)
@@ -802,23 +792,23 @@ namespace ShareBookmark
 
         public TXmlDoc DownloadSolution()
         {
-            _o.GetSolution();
+            _conn.GetSolution();
             Wait();
-            return _o.DocReply;
+            return _conn.DocReply;
         }
 
         public void UploadSolution(BiConnection.TXmlDoc doc)
         {
-            _o.PutSolution(doc);
+            _conn.PutSolution(doc);
             Wait();
         }
         
         // Without any response doc from the server will be null
         public TXmlDoc DownloadDoc(string srcFileName)
         {
-            _o.GetFile(srcFileName);
+            _conn.GetFile(srcFileName);
             Wait();
-            return _o.DocReply;
+            return _conn.DocReply;
         }
         
         public void Download(string filename)

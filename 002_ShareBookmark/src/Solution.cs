@@ -51,7 +51,7 @@ namespace ShareBookmark
 			}
 		}
 
-		public XmlNodeList ProgectNodes 
+		public XmlNodeList ProjectNodes 
 		{
 			get {
 				return TopNode == null ? null : TopNode.ChildNodes;
@@ -62,7 +62,7 @@ namespace ShareBookmark
 		{
 			get 
 			{
-				return ProgectNodes == null || ProgectNodes.Count == 0;
+				return ProjectNodes == null || ProjectNodes.Count == 0;
 			} 
 		}
 
@@ -239,7 +239,7 @@ namespace ShareBookmark
 
 			if(TopNode == null) return nMax;
 
-			foreach(XXmlNode nChild in ProgectNodes)
+			foreach(XXmlNode nChild in ProjectNodes)
 			{
 				string sName = nChild.NodeName;
 				if(sName.Length == 0) continue;
