@@ -10,7 +10,7 @@ namespace ShareBookmark
         public const Int32 _port = 13001;
         public const int WAIT_REPLY_MSECONDS = 5000;// 5 seconds is the max waiting for server
 
-        public const string sFileName1 = "Folder-icon16.png";
-        public const string sFileName2 = "Text-Document-icon16.png";
+        public const string sFolderIcon = "Folder-icon16.png";
+        public const string sDocumentIcon = "Text-Document-icon16.png";
     }
 }

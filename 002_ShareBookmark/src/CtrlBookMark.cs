@@ -484,7 +484,7 @@ namespace ShareBookmark
 
 			// Paste is judged on the clicked node, not on the active one, and is disabled when the
 			// click hit no node.
-			pasteToolStripMenuItem.Enabled = node != null && node.CanPasteFromClipbord();
+			pasteToolStripMenuItem.Enabled = node != null && node.CanPasteFromClipboard();
 			// An empty tree has no node to copy.
 			copyToolStripMenuItem.Enabled = treeView.ActiveNode != null;
 			// Cut removes the node, so it follows the same rule as Delete.
@@ -530,7 +530,7 @@ namespace ShareBookmark
 		private void pasteToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			TTreeNode node = treeView.ActiveNode;
-			node.PasteFromClipbord();
+			node.PasteFromClipboard();
 			SetModified();
 		}
 

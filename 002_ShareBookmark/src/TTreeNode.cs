@@ -71,10 +71,7 @@ namespace ShareBookmark
 		//
 		public TXmlDoc Doc
 		{
-			get{ 
-				TXmlDoc doc = _xmlNode.OwnerDoc;
-				return doc;
-			}
+			get{ return _xmlNode.OwnerDoc; }
 		}
 
 		public TNodeType TNodeType
@@ -194,7 +191,7 @@ namespace ShareBookmark
 		}
 
 		//	Copy & Paste
-		public bool CanCopyToClipbord()
+		public bool CanCopyToClipboard()
 		{
 			return true;
 		}
@@ -207,14 +204,14 @@ namespace ShareBookmark
 			return;
 		}
 		//	ClipBoardからの入手有無
-		public bool CanPasteFromClipbord()
+		public bool CanPasteFromClipboard()
 		{
 			// Pasting is only allowed into folders.
 			return ( IsFolder && Clipboard.ContainsData( _CLIPBOARD_FORMAT ) );
 		}
-		public void PasteFromClipbord()
+		public void PasteFromClipboard()
 		{
-			if( !CanPasteFromClipbord() )
+			if( !CanPasteFromClipboard() )
 				return;
 
 			string strings = (string)Clipboard.GetData( _CLIPBOARD_FORMAT );
@@ -312,7 +309,7 @@ namespace ShareBookmark
 				xdoc.Load( ms );
 
 				// The node is imported into the owner document so it can be appended there.
-				XXmlNode xnode = (XXmlNode)owner.CreateCopy( xdoc.TopNode );
+				XXmlNode xnode = owner.CreateCopy( xdoc.TopNode );
 				TTreeNode tn = new TTreeNode( xnode );
 				this.AddNode( tn );
 				this.BindXml ( tn );
@@ -344,7 +341,7 @@ namespace ShareBookmark
 				xdoc.XmlResolver = null;
 				xdoc.Load( ms );
 
-				XXmlNode xnode = (XXmlNode)owner.CreateCopy( xdoc.TopNode );
+				XXmlNode xnode = owner.CreateCopy( xdoc.TopNode );
 				TTreeNode tn = new TTreeNode( xnode );
 				tn.InsertAfter( this );
 				tn.CreateChildren();

@@ -45,9 +45,9 @@ namespace ShareBookmark
 			{
 				_imageList.ImageSize = new Size(16,16);
 				// 0
-				_imageList.Images.Add(Image.FromFile(Reg.AppImagesFolder +"Folder-icon16.png"));
+				_imageList.Images.Add(Image.FromFile(Reg.AppImagesFolder + Cons.sFolderIcon));
 				// 1
-				_imageList.Images.Add(Image.FromFile(Reg.AppImagesFolder +"Text-Document-icon16.png"));
+				_imageList.Images.Add(Image.FromFile(Reg.AppImagesFolder + Cons.sDocumentIcon));
 
 				ImageList = _imageList;
 
@@ -117,8 +117,7 @@ namespace ShareBookmark
 				Debug.Assert(Nodes.Count > 0 );
 				// Falls back to the root when nothing is selected. The result is null only on an
 				// empty tree, and the assert checks that only in debug builds.
-				TTreeNode activeNode = this.SelectedNode != null ? (TTreeNode)this.SelectedNode : (TTreeNode)this.RootNode;
-				return activeNode;
+				return this.SelectedNode != null ? (TTreeNode)this.SelectedNode : this.RootNode;
 			}
 		}
 
@@ -264,7 +263,7 @@ namespace ShareBookmark
 
 				case CursorPosition.ontext:
 					_button.Visible = false;
-					SelectedNode = (TreeNode)node;
+					SelectedNode = node;
 					break;
 
 				default:
@@ -282,8 +281,6 @@ namespace ShareBookmark
 
 		private DataType CheckDataType(DragEventArgs e)
 		{
-			string[] formats = e.Data.GetFormats();
-
 			// Order matters. Data carrying a text format counts as text even when it also carries
 			// a file list or a node.
 			if (e.Data.GetDataPresent(DataFormats.Text))

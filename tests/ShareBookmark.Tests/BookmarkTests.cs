@@ -118,7 +118,7 @@ namespace ShareBookmark.Tests
 			tree.SelectedNode = cafe;
 			H.Call(page, "copyToolStripMenuItem_Click", null, EventArgs.Empty);
 			tree.SelectedNode = folder;
-			Assert.True(folder.CanPasteFromClipbord());
+			Assert.True(folder.CanPasteFromClipboard());
 			H.Call(page, "pasteToolStripMenuItem_Click", null, EventArgs.Empty);
 
 			TTreeNode copy = (TTreeNode)folder.Nodes[1];
