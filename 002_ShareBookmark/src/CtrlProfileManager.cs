@@ -127,9 +127,7 @@ namespace ShareBookmark
         /// </summary>
         public void ShowProjectsMenu(XXmlNode activeNode, XXmlNode xmlparent, ToolStripItemCollection dropDown)
         {
-            // The cast reaches the underlying XmlNode child list, and each child is then used as
-            // an XXmlNode.
-            foreach (XXmlNode xn in ((System.Xml.XmlNode)xmlparent).ChildNodes)
+            foreach (XXmlNode xn in xmlparent.ChildNodes)
             {
                 ToolStripMenuItem tsmi = new ToolStripMenuItem();
                 tsmi.Name = "ProjectMenuItem";

@@ -201,7 +201,7 @@ namespace ShareBookmark
 			ToolStripDropDownItem	button = sender as ToolStripDropDownItem;
 			if (button.DropDown.Items.Count > 0) return;
 
-			BiConnection.XXmlNode n = button.Tag as BiConnection.XXmlNode;;
+			BiConnection.XXmlNode n = button.Tag as BiConnection.XXmlNode;
 
 			BiConnection.TXmlDoc	doc = Man.LoadProject(n);
 

@@ -146,10 +146,7 @@ namespace ShareBookmark
             string thisprocessname = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
 
             System.Diagnostics.Process[] processList = System.Diagnostics.Process.GetProcessesByName(thisprocessname);
-            if (processList.Length > 1)
-                return true;
-            else
-                return false; // Start program as usual
+            return processList.Length > 1;
         }
         #endregion
 
@@ -396,11 +393,8 @@ namespace ShareBookmark
         public Rectangle Center(Rectangle rect, Point center)
         {
             Point point = Center(rect);
-            Rectangle rect2 = rect;
-            int num = center.X - point.X;
-            int num2 = center.Y - point.Y;
-            rect2.Offset(num, num2);
-            return rect2;
+            rect.Offset(center.X - point.X, center.Y - point.Y);
+            return rect;
         }
 
         /// <summary>
@@ -925,11 +919,7 @@ namespace ShareBookmark
         #region[Separate Dialog]
         private void toolStripDropDownButtonMenu_DropDownOpening(object sender, EventArgs e)
         {
-             ToolStripMenuItem m;
-             if ((m = connectToToolStripMenuItem as ToolStripMenuItem) != null)
-             {
-                 PopulateMenuConnectTo(m);
-             }
+             PopulateMenuConnectTo(connectToToolStripMenuItem);
         }
 
         /// <summary>

@@ -73,7 +73,6 @@ namespace ShareBookmark
 
 		private void UpdateStatus()
 		{
-			bool bWorkOffline = _manager.bWorkOffline;
 		}
 
 		private void checkBoxAlwaysOnTop_CheckedChanged(object sender, EventArgs e)

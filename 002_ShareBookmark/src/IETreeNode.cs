@@ -75,7 +75,6 @@ namespace ShareBookmark
             bool isDir = uri.IsFile && (fileInfo.Attributes & FileAttributes.Directory) != 0;
 
             string type = isDir ? TNodeType.Folder.ToString() : uri.Scheme.ToUpper();         
-            FileAttributes attr = fileInfo.Attributes;
             // A folder's name has no extension to drop, even with a dot in it.
             string name = isDir ? fileInfo.Name : Path.GetFileNameWithoutExtension(fileInfo.Name);
 

@@ -26,8 +26,6 @@ namespace ShareBookmark
 			_manager = manager;
 			_handler = handler;
 
-			TXmlDoc	doc = Man.SolutionDoc;
-
 			_rootNodeSolution = Man.SolutionDoc.TopNode;
 			_rootNodeProject = Man.Doc.TopNode;
 
@@ -67,9 +65,8 @@ namespace ShareBookmark
 		{
 			foreach (XmlNode node in xmlparent.ChildNodes)
 			{
-				// A child that is not an XXmlNode becomes null and fails on NodeName, so every
-				// child of the tree must be an XXmlNode.
-				BiConnection.XXmlNode xmlNode = (BiConnection.XXmlNode) node as BiConnection.XXmlNode;
+				// Every child of the tree must be an XXmlNode, or the cast throws.
+				BiConnection.XXmlNode xmlNode = (BiConnection.XXmlNode) node;
 
 				ToolStripMenuItem menuItem = new ToolStripMenuItem();
 				menuItem.Name = "ProjectMenuItem";
@@ -79,7 +76,7 @@ namespace ShareBookmark
 
 				if (!xmlNode.IsType(TNodeType.Folder))
 				{
-					menuItem.Click += new System.EventHandler(_handler.Invoke);	
+					menuItem.Click += _handler;	
 				}
 			
 				// The handler reads the node back from Tag, so Tag must stay set on every
@@ -125,7 +122,7 @@ namespace ShareBookmark
 		{
 			foreach (XmlNode node in xmlparent.ChildNodes)
 			{
-				BiConnection.XXmlNode xmlNode = (BiConnection.XXmlNode) node as BiConnection.XXmlNode;
+				BiConnection.XXmlNode xmlNode = (BiConnection.XXmlNode) node;
 
 				ToolStripMenuItem menuItem = new ToolStripMenuItem();
 				menuItem.Name = "MenuItem";
@@ -135,7 +132,7 @@ namespace ShareBookmark
 
 				if (xmlNode.IsType(TNodeType.Folder) == false)
 				{
-					menuItem.Click += new System.EventHandler(_handler.Invoke);	
+					menuItem.Click += _handler;	
 				}
 					
 				menuItem.Tag = xmlNode;

@@ -45,10 +45,7 @@ namespace ShareBookmark
 
 		public XXmlNode TopNode 
 		{
-			get {
-				XXmlNode topNode = _projects.TopNode;
-				return topNode;
-			}
+			get { return _projects.TopNode; }
 		}
 
 		public XmlNodeList ProjectNodes 
@@ -233,7 +230,7 @@ namespace ShareBookmark
 		/// <summary>
 		/// Counts the projects sharing the root name, for example "Links" and "Links(2)" give 2.
 		/// </summary>
-		public int FindNumber(string sSearhName)
+		public int FindNumber(string sSearchName)
 		{
 			int nMax = 0;
 
@@ -245,7 +242,7 @@ namespace ShareBookmark
 				if(sName.Length == 0) continue;
 
 				string sRootName = RootName(sName);
-				bool bNameEqual = (sRootName == sSearhName);
+				bool bNameEqual = (sRootName == sSearchName);
 				if(!bNameEqual) continue;
 
 				nMax ++;
@@ -329,16 +326,16 @@ namespace ShareBookmark
 			if(projA.NodeID == projB.NodeID) 
 				return false;
 
-			XXmlNode solution_Id = TopNode;
+			XXmlNode solution = TopNode;
 
-			if(solution_Id == null) 
+			if(solution == null) 
 				return false;
 
 			// The project is detached first so it can be reinserted right after the target, which
 			// reorders it within the solution.
 			XXmlNode projFrom = projA.RemoveNode();
 
-			solution_Id.InsertAfter(projFrom, projB);
+			solution.InsertAfter(projFrom, projB);
 			
 			Save();
 			return true;
@@ -373,7 +370,7 @@ namespace ShareBookmark
 			// source file and project entry remain.
 			XXmlNode nodeCopy = docB.CreateCopy(docA.TopNode);
 
-			((XmlNode)docB.TopNode).AppendChild(nodeCopy);
+			docB.TopNode.AppendChild(nodeCopy);
 
 			// The target project takes the joined name, for example "Work" merged with "Home"
 			// gives "Work_Home".

@@ -265,12 +265,12 @@ namespace ShareBookmark
 
                 case CursorPosition.right:
                     e.Effect = DragDropEffects.Move;
-                    Rectangle rcTriggle = item.Bounds;
+                    Rectangle rcItem = item.Bounds;
                     // For "right", the marker is a 5-pixel-wide bar just outside the item's right
                     // edge, as tall as the item.
-                    Rectangle rcRight = new Rectangle(rcTriggle.X + rcTriggle.Width,
-                        rcTriggle.Y, 5,
-                        rcTriggle.Height);
+                    Rectangle rcRight = new Rectangle(rcItem.X + rcItem.Width,
+                        rcItem.Y, 5,
+                        rcItem.Height);
                     _button.Bounds = rcRight;
                     _button.Visible = true;
                     Select(null);
