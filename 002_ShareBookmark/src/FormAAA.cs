@@ -45,8 +45,8 @@ namespace ShareBookmark
 			// the UI thread before any tree work.
 			if (this.InvokeRequired)
 			{
-				OnEventFromManager DELEGATE = new OnEventFromManager( ProcessManagerEvent );
-				this.Invoke(DELEGATE, new object[] { sender, e });
+				OnEventFromManager d = new OnEventFromManager( ProcessManagerEvent );
+				this.Invoke(d, new object[] { sender, e });
 			}
 			else
 			{

@@ -55,8 +55,8 @@ namespace ShareBookmark
 			// Same thread hop as the other manager listeners. Invoke re-enters on the UI thread.
 			if (this.InvokeRequired)
 			{
-				OnEventFromManager DELEGATE = new OnEventFromManager(ProcessManagerEvent);
-				this.Invoke(DELEGATE, new object[] { sender, e });
+				OnEventFromManager d = new OnEventFromManager(ProcessManagerEvent);
+				this.Invoke(d, new object[] { sender, e });
 			}
 			else
 			{

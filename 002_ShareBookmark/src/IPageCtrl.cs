@@ -23,7 +23,7 @@ namespace ShareBookmark
 		};
 
 		protected bool _bLockDrawings;
-		internal Manager _manager_;
+		internal Manager _manager;
 
 		public virtual bool BMCanDoAction(Action a)
 		{
@@ -32,8 +32,8 @@ namespace ShareBookmark
 
 		public void AddListener(Manager manager)
 		{
-			_manager_ = manager;
-			_manager_._listener += new OnEventFromManager(ProcessManagerEvent);
+			_manager = manager;
+			_manager._listener += new OnEventFromManager(ProcessManagerEvent);
 		}
 
 		public void RemoveListener(Manager manager)
@@ -50,7 +50,7 @@ namespace ShareBookmark
 		{
 			get
 			{
-				return _manager_;
+				return _manager;
 			}
 		}
 

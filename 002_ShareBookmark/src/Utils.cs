@@ -90,14 +90,14 @@ namespace ShareBookmark
 		//	Solutionへのアクセス
 		public static List<LoginInfo> _logins = new List<LoginInfo>();
 		private static SelNodes _nodes = new SelNodes();
-		private static bool _bModified_ = false;
+		private static bool _bModified = false;
 		private static bool _bWorkOffline = false;
 		private static bool _bAutoSync = false;
  		
 		private static bool bModified
 		{
-			get {return _bModified_ ;}
-			set{ _bModified_ = value; }
+			get {return _bModified ;}
+			set{ _bModified = value; }
 		}
 
 		private static void ReadReg()
