@@ -365,6 +365,10 @@ namespace ShareBookmark
 			{
 				// The node itself is dragged: Mono finds a copy's index in no collection, so a move
 				// of a copy fails.
+				// Mono's tree keeps a click pending until the mouse leaves the click's area, and then
+				// reads its highlighted node, which SelectedNode = null clears during the drag. A
+				// move outside settles the click first.
+				base.OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, -1, -1, 0));
 				DoDragDrop(node, DragDropEffects.All);
 			}
 		}
@@ -433,9 +437,9 @@ namespace ShareBookmark
 			{
 				case CursorPosition.between:		// insert between nodes, same level
 					// All checks run before RemoveNode, so a rejected drop leaves the tree
-					// untouched. A node dropped after itself would be removed with nothing to
-					// insert it after.
-					if (refNode.NodeID == nodeDrop.NodeID || nodeDrop.IsDescendant(refNode))
+					// untouched. A node dropped after itself or after the root would be removed
+					// with nothing to insert it after.
+					if (refNode.NodeID == nodeDrop.NodeID || refNode.Parent == null || nodeDrop.IsDescendant(refNode))
 					{
 						MessageBox.Show("Wrong destination folder", "Wrong destination");
 						return;

@@ -60,9 +60,12 @@ namespace ShareBookmark.Tests
 			Assert.Equal("News", news.NodeName);
 			Assert.Equal("http://news.example/", news.NodeURL);
 
-			// Dropped just below itself, a bookmark stays where it is.
+			// Dropped just below itself or just below Root, a bookmark stays where it is.
 			using (H.Answer(DialogResult.OK))
+			{
 				H.Drop(tree, news, new Point(news.Bounds.X + 3, news.Bounds.Bottom - 2));
+				H.Drop(tree, news, new Point(root.Bounds.X + 3, root.Bounds.Bottom - 2));
+			}
 			Assert.Same(news, root.Nodes[1]);
 			Assert.Equal(3, root.Nodes.Count);
 
