@@ -146,7 +146,8 @@ namespace ShareBookmark
             AcknowledgeActivity();
             if (_bModified)
             {
-                _solution.MarkProjectModified();
+                // Marks the solution for saving too, so the project's new time outlasts this run.
+                _solution.bModified = true;
             }
         }
         public bool bWorkOffline

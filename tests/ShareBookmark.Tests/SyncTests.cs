@@ -82,6 +82,7 @@ namespace ShareBookmark.Tests
 
 			// The same login on a computer with nothing yet.
 			H.NewDataFolder();
+			string secondFolder = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 			Manager second = new Manager();
 			second.Load();
 			Assert.Equal(0, second.Projects.Count);
@@ -97,6 +98,18 @@ namespace ShareBookmark.Tests
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", firstFolder);
 			Assert.True(first.DoSync());
 			Assert.Equal("Second", ((XXmlNode)first.Doc.TopNode.LastChild).NodeName);
+
+			// An edit saved at Exit without a sync goes up at the first sync of the next run.
+			Thread.Sleep(1100);
+			first.Doc.TopNode.Add("HTTP", "Saved").SetAttribute("url", "http://saved.example/");
+			first.SetModified();
+			first.SaveModifiedAll();
+			first = new Manager();
+			first.Load();
+			Assert.True(first.DoSync());
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", secondFolder);
+			Assert.True(second.DoSync());
+			Assert.Equal("Saved", ((XXmlNode)second.Doc.TopNode.LastChild).NodeName);
 		}
 
 		[Fact]
